@@ -125,11 +125,9 @@ public class CopCarSwitcher : MonoBehaviour {
             if (levelManager.player.speed >= 80f && !inPursue && !levelManager.player.invincible)
                 levelManager.player.felony += 1.5f * Time.deltaTime;  
 
-            // Pursuit is only re-checked while the player is inside the radius, so inPursue keeps
-            // its last value after the player leaves.
-            CheckPlayer();
-
         }
+
+        CheckPlayer();
 
         rivalManager.inPursue = inPursue ; 
         

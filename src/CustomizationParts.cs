@@ -120,8 +120,6 @@ public class CustomizationParts : MonoBehaviour {
                     ChangePart(CustomizationPart.CustomizationPartType.Hood); 
                     ChangeColor(CustomizationPart.CustomizationPartType.Hood , PlayerPrefsX.GetColor(transform.name + "Color_hoods" , Color.red)); 
                     break; 
-                // Each call flips every police part, and this runs once per police part. With the
-                // flag off, the final visibility therefore depends on how many police parts exist.
                 case CustomizationPart.CustomizationPartType.Police:
                          ChangePart(CustomizationPart.CustomizationPartType.Police);
                     break; 
@@ -137,9 +135,9 @@ public class CustomizationParts : MonoBehaviour {
                          ChangePart(CustomizationPart.CustomizationPartType.Spoiler);
                          ChangeColor(CustomizationPart.CustomizationPartType.Spoiler , PlayerPrefsX.GetColor(transform.name + "Color_spoilers" , Color.black)); 
                     break; 
-                // No saved colour is applied to wheels here.
                 case CustomizationPart.CustomizationPartType.Wheel: 
                          ChangePart(CustomizationPart.CustomizationPartType.Wheel); 
+                         ChangeColor(CustomizationPart.CustomizationPartType.Wheel , PlayerPrefsX.GetColor(transform.name + "Color_wheels" , Color.white)); 
                     break; 
 
             }
@@ -244,10 +242,8 @@ public class CustomizationParts : MonoBehaviour {
 
 
             case CustomizationPart.CustomizationPartType.Police:
-                    // Flips each police part's visibility. If the flag is set, the next loop then
-                    // turns all of them on.
-                    for (int i = 0; i < policeParts.Count; i++) { policeParts[i].SetActive(!policeParts[i].activeInHierarchy) ;}
-                    for (int i = 0; i < policeParts.Count; i++) { if (policePartsIndex) policeParts[i].SetActive(true) ;}
+                    // Shows every police part when the flag is set, and hides them all when not.
+                    for (int i = 0; i < policeParts.Count; i++) { policeParts[i].SetActive(policePartsIndex) ;}
                 break ; 
 
 
@@ -260,8 +256,8 @@ public class CustomizationParts : MonoBehaviour {
 
     /// <summary>
     /// Stores the colour first, then tints the main material of the currently selected part of that
-    /// type. Unlike ChangePart, this uses the index with no bounds check, so it must lie within the
-    /// list. Police has no case here and only leads to Save.
+    /// type; the empty slot of a part that isn't necessary has nothing to tint. Police has no case
+    /// here and only leads to Save.
     /// </summary>
     public void ChangeColor (CustomizationPart.CustomizationPartType type , Color color) {
 
@@ -278,7 +274,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.FrontBump:
                     PlayerPrefsX.SetColor(transform.name + "Color_frontBumps" , color) ; 
-                   mat = frontBumps[frontBumpsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                   mat = frontBumpsIndex < frontBumps.Count ? frontBumps[frontBumpsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -286,7 +282,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.RearBump:
                     PlayerPrefsX.SetColor(transform.name + "Color_rearBumps" , color) ; 
-                    mat = rearBumps[rearBumpsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                    mat = rearBumpsIndex < rearBumps.Count ? rearBumps[rearBumpsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -294,7 +290,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.SideSkirt:
                     PlayerPrefsX.SetColor(transform.name + "Color_sideSkirts" , color) ; 
-                    mat = sideSkirts[sideSkirtsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                    mat = sideSkirtsIndex < sideSkirts.Count ? sideSkirts[sideSkirtsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -318,7 +314,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.Spoiler:
                         PlayerPrefsX.SetColor(transform.name + "Color_spoilers" , color) ; 
-                        mat = spoilers[spoilersIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                        mat = spoilersIndex < spoilers.Count ? spoilers[spoilersIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -326,7 +322,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.Grill:
                         PlayerPrefsX.SetColor(transform.name + "Color_grills" , color) ; 
-                        mat = grills[grillsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                        mat = grillsIndex < grills.Count ? grills[grillsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -334,7 +330,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.Exhaust:
                     PlayerPrefsX.SetColor(transform.name + "Color_exhausts" , color) ; 
-                    mat = exhausts[exhaustsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                    mat = exhaustsIndex < exhausts.Count ? exhausts[exhaustsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 

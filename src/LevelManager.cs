@@ -119,6 +119,8 @@ public class LevelManager : MonoBehaviour
         {
             RCC_CarControllerV3 newVehicle = Instantiate(VehicleData.Instance.vehicles[i].vehicle, spawnPoint.transform.position, spawnPoint.transform.rotation);
             newVehicle.canControl = false;
+            if (PlayerPrefs.GetInt("Owned " + VehicleData.Instance.vehicles[i].vehicle.name) == 1)
+                VehicleData.Instance.vehicles[i].unlocked = true;
             newVehicle.gameObject.SetActive(false);
             playerCars.Add(newVehicle);
         }
@@ -159,7 +161,7 @@ public class LevelManager : MonoBehaviour
             // per run even though rival.damage stays at 100.
             if (rival.damage >= 100f && gameStarted)
             {
-                GameOver(false);
+                GameOver(true);
                 InfoDisplayer.Instance.Display("Busted!");
 
             }
@@ -467,9 +469,7 @@ public class LevelManager : MonoBehaviour
     public void GameOver(bool success)
     {
         gameStarted = false;
-        // Takes whichever car controller Unity finds first, not playerCars[carIndex]; with AI,
-        // pursuit or gateway cars active this can be a different vehicle.
-        RCC_CarControllerV3 playerCar = FindObjectOfType<RCC_CarControllerV3>();
+        RCC_CarControllerV3 playerCar = playerCars[carIndex];
         playerCar.canControl = false;
 
         if (success)

@@ -198,9 +198,7 @@ public class ModificationButton : MonoBehaviour {
 			break;
 
 		case CustomizationType.Exhaust:
-			// Exhaust wraps at Count - 1 here no matter what necessaryExhausts holds, unlike its
-			// check in CheckButtons.
-			if (currentCustomizer.exhaustsIndex < currentCustomizer.exhausts.Count - 1) {
+			if (currentCustomizer.exhaustsIndex < currentCustomizer.exhausts.Count - (currentCustomizer.necessaryExhausts == true ? 1 : 0)) {
 				currentCustomizer.exhaustsIndex += 1;
 			} else {
 				currentCustomizer.exhaustsIndex = 0;
