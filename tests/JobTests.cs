@@ -184,7 +184,7 @@ public class JobTests : IDisposable
         Assert.True(car.canControl);
 
         string screen = Play("wait 75.2", "hit Obstacle 40", "hit CopCar 4", "show");
-        Assert.Matches(@"Timer: 01:15:\d\d\n  Damage: 0.1\n  Felony: 0.15", screen);
+        Assert.Contains("Timer: 01:15:49\n  Damage: 0.1\n  Felony: 0.15", screen);
     }
 
     [Fact]
