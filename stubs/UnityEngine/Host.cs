@@ -129,7 +129,6 @@ namespace UnityEngine
                 Kill(g);
                 objects.Remove(g);
             }
-            routines.RemoveAll(r => r.owner.destroyed);
         }
 
         static void Kill(GameObject g)
