@@ -2,6 +2,7 @@
 // VehicleData resource, loads the scene, runs frames of 0.1 s and reads typed commands, one a line,
 // until quit, the game's Quit button or the end of input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -12,7 +13,7 @@ using UnityEngine.UI;
 public static class Launcher
 {
     public const float FrameTime = 0.1f;
-    const string Usage = "Commands: show, click NAME, slide NAME VALUE, wait SECONDS, drive KMH, hit NAME SPEED, enter NAME, leave NAME, quit\n";
+    const string Usage = "Commands: show, click NAME, slide NAME VALUE, wait SECONDS, drive KMH, hit NAME SPEED [OTHER], enter NAME, leave NAME, look [NAME], quit\n";
 
     public static void Main()
     {
@@ -46,6 +47,7 @@ public static class Launcher
             {
                 case null: return "";
                 case "show": return Show();
+                case "look": return Look(words.Length > 1 ? GameObject.Find(words[1]) : LevelManager.Instance.player.gameObject, words.ElementAtOrDefault(1));
                 case "wait": return Run(float.Parse(words[1]));
                 case "quit": Application.Quit(); return "";
                 case "click":
@@ -71,7 +73,10 @@ public static class Launcher
                     var target = GameObject.Find(words[1]);
                     if (!target)
                         return "No " + words[1] + " here\n";
-                    Touch(words[0], target, LevelManager.Instance.player.gameObject, words[0] == "hit" ? float.Parse(words[2]) : 0);
+                    var other = words[0] == "hit" && words.Length > 3 ? GameObject.Find(words[3]) : LevelManager.Instance.player.gameObject;
+                    if (!other)
+                        return "No " + words[3] + " here\n";
+                    Touch(words[0], target, other, words[0] == "hit" ? float.Parse(words[2]) : 0);
                     break;
                 default: return Usage;
             }
@@ -83,7 +88,7 @@ public static class Launcher
         return Run(FrameTime);
     }
 
-    // A collision is sent to both cars at the same relative speed and wakes their bodies; a trigger
+    // A collision is sent to both objects at the same relative speed and wakes their bodies; a trigger
     // is entered or left by the player's car.
     static void Touch(string how, GameObject target, GameObject car, float speed)
     {
@@ -134,4 +139,58 @@ public static class Launcher
         }
         return screen.ToString();
     }
+
+    // What the world shows of an active object: where it stands and faces, then it and its active parts.
+    static string Look(GameObject target, string name)
+    {
+        if (!target)
+            return "No " + name + " here\n";
+        var world = new StringBuilder(target.name + " at " + Triple(target.transform.position) + ", facing " + Triple(target.transform.forward) + ":\n");
+        Look(target, world, "  ");
+        return world.ToString();
+    }
+
+    // A part by name with its place beside its parent, the colour of each material, a flare's
+    // brightness, smoke, a sound playing, a body asleep or loose, a car controller or traffic script
+    // switched off and the spawner's amount.
+    static void Look(GameObject part, StringBuilder world, string indent)
+    {
+        var shows = new List<string>();
+        Vector3 place = part.transform.localPosition;
+        if (indent.Length > 2 && (place.x != 0 || place.y != 0 || place.z != 0))
+            shows.Add("at " + Triple(place));
+        var renderer = part.GetComponent<Renderer>();
+        if (renderer)
+            shows.AddRange(renderer.materials.Select(m => "colour " + Triple(new Vector3(m.color.r, m.color.g, m.color.b))));
+        var flare = part.GetComponent<LensFlare>();
+        if (flare)
+            shows.Add("brightness " + Number(flare.brightness));
+        var smoke = part.GetComponent<ParticleSystem>();
+        if (smoke && smoke.emission.enabled)
+            shows.Add("smoke on");
+        var sound = part.GetComponent<AudioSource>();
+        if (sound && sound.isPlaying)
+            shows.Add("playing " + sound.clip.name);
+        var body = part.GetComponent<Rigidbody>();
+        if (body && (body.IsSleeping() || !body.isKinematic))
+            shows.Add(body.IsSleeping() ? "asleep" : "loose");
+        var controller = part.GetComponent<RCC_CarControllerV3>();
+        if (controller && !controller.enabled)
+            shows.Add("car controller off");
+        var traffic = part.GetComponent<TSTrafficAI>();
+        if (traffic && !traffic.enabled)
+            shows.Add("traffic off");
+        var spawner = part.GetComponent<TSTrafficSpawner>();
+        if (spawner)
+            shows.Add("amount " + spawner.amount);
+        world.Append(indent + part.name + (shows.Count > 0 ? ": " + string.Join(", ", shows) : "") + "\n");
+        for (int i = 0; i < part.transform.childCount; i++)
+            if (part.transform.GetChild(i).gameObject.activeInHierarchy)
+                Look(part.transform.GetChild(i).gameObject, world, indent + "  ");
+    }
+
+    static string Triple(Vector3 value) => "(" + Number(value.x) + ", " + Number(value.y) + ", " + Number(value.z) + ")";
+
+    // Two decimals, with no minus sign on a zero.
+    static string Number(float value) => (MathF.Round(value, 2) + 0f).ToString();
 }

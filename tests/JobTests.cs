@@ -221,15 +221,19 @@ public class JobTests : IDisposable
     [Fact]
     public void BustingTheRivalPaysFiveThousand()
     {
-        // Rams before the run wear the rival down as much as the car; the run starts with a fresh car.
-        PlayerPrefs.SetInt("Owned Coupe", 1);
-        Launcher.Start();
-        Play("click Play", "click Select", "click Pursuit", "hit PursuitCar 100", "hit PursuitCar 100", "hit PursuitCar 100");
-        Play("click Back", "click Next", "click Select", "click Start", "wait 4");
+        // A ram wears the car down as much as the rival; the rival's own crashes into traffic do the rest.
+        StartRun("Pursuit");
+        Play("hit PursuitCar 100", "hit PursuitCar 100 TrafficCar1", "hit PursuitCar 100 TrafficCar1");
+        Assert.True(Level.gameStarted);
 
-        Assert.Contains("Message: Busted!", Play("hit PursuitCar 100", "show"));
+        string busted = Play("hit PursuitCar 100 TrafficCar1", "show");
+        Assert.Contains("Damage: 0.25", busted);
+        Assert.Contains("Message: Busted!", busted);
         Assert.Equal(5000, Level.playerCoins);
         Assert.False(Level.gameStarted);
+
+        Launcher.Start();
+        Assert.Contains("Money: 5000", Play("show"));
     }
 
     [Fact]
