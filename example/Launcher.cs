@@ -47,7 +47,6 @@ public static class Launcher
             {
                 case null: return "";
                 case "show": return Show();
-                case "look": return Look(words.Length > 1 ? GameObject.Find(words[1]) : LevelManager.Instance.player.gameObject, words.ElementAtOrDefault(1));
                 case "wait": return Run(float.Parse(words[1]));
                 case "quit": Application.Quit(); return "";
                 case "click":
@@ -67,12 +66,15 @@ public static class Launcher
                 case "drive":
                     LevelManager.Instance.player.GetComponent<RCC_CarControllerV3>().speed = float.Parse(words[1]);
                     break;
+                case "look":
                 case "hit":
                 case "enter":
                 case "leave":
-                    var target = GameObject.Find(words[1]);
+                    var target = words[0] == "look" && words.Length == 1 ? LevelManager.Instance.player.gameObject : GameObject.Find(words[1]);
                     if (!target)
                         return "No " + words[1] + " here\n";
+                    if (words[0] == "look")
+                        return Look(target);
                     var other = words[0] == "hit" && words.Length > 3 ? GameObject.Find(words[3]) : LevelManager.Instance.player.gameObject;
                     if (!other)
                         return "No " + words[3] + " here\n";
@@ -90,19 +92,19 @@ public static class Launcher
 
     // A collision is sent to both objects at the same relative speed and wakes their bodies; a trigger
     // is entered or left by the player's car.
-    static void Touch(string how, GameObject target, GameObject car, float speed)
+    static void Touch(string how, GameObject target, GameObject other, float speed)
     {
         if (how != "hit")
         {
-            target.SendMessage(how == "enter" ? "OnTriggerEnter" : "OnTriggerExit", car.GetComponent<Collider>());
+            target.SendMessage(how == "enter" ? "OnTriggerEnter" : "OnTriggerExit", other.GetComponent<Collider>());
             return;
         }
-        foreach (var (one, other) in new[] { (target, car), (car, target) })
+        foreach (var (one, against) in new[] { (target, other), (other, target) })
         {
             var body = one.GetComponent<Rigidbody>();
             if (body)
                 body.WakeUp();
-            one.SendMessage("OnCollisionEnter", new Collision(other, new Vector3(0, 0, speed)));
+            one.SendMessage("OnCollisionEnter", new Collision(against, new Vector3(0, 0, speed)));
         }
     }
 
@@ -141,10 +143,8 @@ public static class Launcher
     }
 
     // What the world shows of an active object: where it stands and faces, then it and its active parts.
-    static string Look(GameObject target, string name)
+    static string Look(GameObject target)
     {
-        if (!target)
-            return "No " + name + " here\n";
         var world = new StringBuilder(target.name + " at " + Triple(target.transform.position) + ", facing " + Triple(target.transform.forward) + ":\n");
         Look(target, world, "  ");
         return world.ToString();
