@@ -306,9 +306,12 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.Wheel:
                     PlayerPrefsX.SetColor(transform.name + "Color_wheels" , color) ; 
-                    mat = wheels[wheelsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
-                    if (mat)
-                        mat.color = color ;
+                    // Tints every wheel with the selected wheel's name, as ChangePart shows them together.
+                    for (int i = 0; i < wheels.Count; i++) {
+                        mat = wheels [wheelsIndex].transform.name == wheels [i].transform.name ? wheels[i].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
+                        if (mat)
+                            mat.color = color ;
+                    }
                 break ; 
 
 

@@ -177,6 +177,13 @@ public class LevelManager : MonoBehaviour
 
                 case GameMode.Gateway:
                     timeSinceGameStarted = timeSinceGameStarted + Time.deltaTime;
+                    // The cop is rid of once its pursuit can no longer go on: far away or wrecked.
+                    RivalManager gatewayRival = gatewayCar.GetComponent<RivalManager>();
+                    if (gatewayRival.distance >= 150f || gatewayRival.damage >= 100f)
+                    {
+                        GameOver(true);
+                        InfoDisplayer.Instance.Display("Congratulations!");
+                    }
                     break;
 
                 case GameMode.Pursuit:

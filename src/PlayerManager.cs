@@ -48,7 +48,8 @@ public class PlayerManager : MonoBehaviour {
 		// The run ends only once the game has started; the damage cap comes after this check, so a
 		// hit landing on exactly 100 still ends it.
 		if (LevelManager.Instance.gameStarted && damage >= 100f) {
-			FindObjectOfType<LevelManager> ().GameOver (false);
+			// A survival run ends with the wreck and is paid for the time survived.
+			FindObjectOfType<LevelManager> ().GameOver (LevelManager.Instance.gameMode == LevelManager.GameMode.Survival);
 			InfoDisplayer.Instance.Display ("You wrecked your vehicle!");
 		}
 

@@ -28,6 +28,9 @@ public class JobTests : IDisposable
 
     static Color Paint(string part) => Level.player.transform.FindChild(part).GetComponent<Renderer>().materials[0].color;
 
+    // Every shown wheel of the set, each with its own material.
+    static Color[] WheelPaint(string set) => Level.player.gameObject.GetComponentsInChildren<CustomizationPart>().Where(p => p.name == set).Select(p => p.GetComponent<Renderer>().materials[0].color).ToArray();
+
     static void StartRun(string mode) => Play("click Play", "click Select", "click " + mode, "click Start", "wait 4");
 
     [Fact]
@@ -127,7 +130,7 @@ public class JobTests : IDisposable
 
         Play("click Police", "click Wheel");
         Assert.NotNull(GameObject.Find("Police2"));
-        Assert.Equal(4, Level.player.gameObject.GetComponentsInChildren<CustomizationPart>().Count(p => p.name == "WheelB"));
+        Assert.Equal(4, WheelPaint("WheelB").Length);
 
         Launcher.Start();
         Assert.Null(GameObject.Find("RearBump2"));
@@ -142,7 +145,7 @@ public class JobTests : IDisposable
         Play("click Play", "click Customize", "click Paint", "click BodyColor", "slide Green 0", "slide Blue 0");
         Assert.Equal(new Color(1, 0, 0), Paint("Body1"));
         Play("click WheelColor", "slide Blue 1");
-        Assert.Equal(new Color(1, 0, 1), Paint("WheelA"));
+        Assert.Equal(Enumerable.Repeat(new Color(1, 0, 1), 4), WheelPaint("WheelA"));
         Assert.Equal(new Color(1, 0, 0), Paint("Body1"));
 
         // Painting an empty slot keeps the colour for the part to come.
@@ -150,7 +153,7 @@ public class JobTests : IDisposable
 
         Launcher.Start();
         Assert.Equal(new Color(1, 0, 0), Paint("Body1"));
-        Assert.Equal(new Color(1, 0, 1), Paint("WheelA"));
+        Assert.Equal(Enumerable.Repeat(new Color(1, 0, 1), 4), WheelPaint("WheelA"));
         Assert.Null(GameObject.Find("Police1"));
         Assert.DoesNotContain("Exception", console.ToString());
     }
@@ -202,6 +205,27 @@ public class JobTests : IDisposable
         Launcher.Start();
         StartRun("Survival");
         Assert.Equal(100, Level.player.felony);
+    }
+
+    [Fact]
+    public void SurvivalPaysItsMinutesAtTheWreckAndGatewayPaysTheEscape()
+    {
+        StartRun("Survival");
+        Assert.Contains("Message: You wrecked your vehicle!", Play("wait 125", "hit SurvivorCop1 200", "hit SurvivorCop1 200", "show"));
+        Assert.Equal(5000, Level.playerCoins);
+
+        // The cop is rid of when it is left 150 away or wrecked; beside it the run goes on.
+        Launcher.Start();
+        StartRun("Gateway");
+        Play("wait 10");
+        Assert.True(Level.gameStarted);
+        Assert.Contains("Message: Congratulations!", Play("drive 100", "wait 6", "show"));
+        Assert.Equal(7500, Level.playerCoins);
+
+        Launcher.Start();
+        StartRun("Gateway");
+        Assert.Contains("Message: Congratulations!", Play("hit GatewayCar 200 TrafficCar1", "hit GatewayCar 200 TrafficCar1", "show"));
+        Assert.Equal(10000, PlayerPrefs.GetInt("PlayerCoins"));
     }
 
     [Fact]
@@ -323,8 +347,10 @@ public class JobTests : IDisposable
     {
         PlayerPrefs.SetFloat("TotalKM", 10);
         Launcher.Start();
+        StartRun("Survival");
+        Play("wait 301", "hit SurvivorCop1 200", "hit SurvivorCop1 200", "wait 4.2");
         Play("click Achievements", "click ResetAchievements", "click Achievements");
-        Assert.Contains("Achievements unlocked: achievement_passed_10km\nAchievements unlocked: none", console.ToString());
+        Assert.Contains("Achievements unlocked: achievement_passed_10km, achievement_survivor\nAchievements unlocked: none", console.ToString());
     }
 
     [Fact]
