@@ -32,6 +32,7 @@ public class BillboardDisplayer : MonoBehaviour {
 
 			titleUI.text = title ;
 			descriptionUI.text = description ; 
+			StopCoroutine ("CloseDelayed") ;
 			StartCoroutine ("CloseDelayed") ;
 	
 	}

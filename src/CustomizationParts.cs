@@ -210,7 +210,7 @@ public class CustomizationParts : MonoBehaviour {
                     // Also shows every wheel with the selected wheel's name, so several wheel
                     // objects sharing one name appear together.
                     for (int i = 0; i < wheels.Count; i++) {
-                        if (wheels [wheelsIndex].transform.name == wheels [i].transform.name) {
+                        if (wheelsIndex < wheels.Count && wheels [wheelsIndex].transform.name == wheels [i].transform.name) {
                             wheels [i].SetActive (true);
                         }
 
@@ -256,8 +256,8 @@ public class CustomizationParts : MonoBehaviour {
 
     /// <summary>
     /// Stores the colour first, then tints the main material of the currently selected part of that
-    /// type; the empty slot of a part that isn't necessary has nothing to tint. Police has no case
-    /// here and only leads to Save.
+    /// type; the empty slot of a part that isn't necessary, or an index past the list, has nothing
+    /// to tint. Police has no case here and only leads to Save.
     /// </summary>
     public void ChangeColor (CustomizationPart.CustomizationPartType type , Color color) {
 
@@ -267,7 +267,7 @@ public class CustomizationParts : MonoBehaviour {
                     PlayerPrefsX.SetColor(transform.name + "Color_bodies" , color) ; 
                    // A part without a renderer has no cached material, so its colour is saved but
                    // not applied.
-                   Material mat = bodies[bodiesIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                   Material mat = bodiesIndex < bodies.Count ? bodies[bodiesIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -298,7 +298,7 @@ public class CustomizationParts : MonoBehaviour {
 
             case CustomizationPart.CustomizationPartType.Hood:
                     PlayerPrefsX.SetColor(transform.name + "Color_hoods" , color) ; 
-                    mat = hoods[hoodsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial; 
+                    mat = hoodsIndex < hoods.Count ? hoods[hoodsIndex].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                     if (mat)
                         mat.color = color ;
                 break ; 
@@ -308,7 +308,7 @@ public class CustomizationParts : MonoBehaviour {
                     PlayerPrefsX.SetColor(transform.name + "Color_wheels" , color) ; 
                     // Tints every wheel with the selected wheel's name, as ChangePart shows them together.
                     for (int i = 0; i < wheels.Count; i++) {
-                        mat = wheels [wheelsIndex].transform.name == wheels [i].transform.name ? wheels[i].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
+                        mat = wheelsIndex < wheels.Count && wheels [wheelsIndex].transform.name == wheels [i].transform.name ? wheels[i].GetComponent<CustomizationPart>().colorOfMainMaterial : null; 
                         if (mat)
                             mat.color = color ;
                     }

@@ -27,6 +27,7 @@ public class InfoDisplayer : MonoBehaviour {
 	{
 		content.SetActive (true);
 		descriptionUI.text = description;
+		StopCoroutine ("CloseDelayed");
 		StartCoroutine ("CloseDelayed");
 	}
 

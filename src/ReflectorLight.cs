@@ -22,7 +22,7 @@ public class ReflectorLight : MonoBehaviour {
 
 	void Update () {
 
-        player = manager.player.transform ; 
+        player = manager.player ? manager.player.transform : null ; 
 
         if (!player)
             return ;

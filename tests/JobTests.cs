@@ -137,6 +137,15 @@ public class JobTests : IDisposable
         Assert.Null(GameObject.Find("Exhaust1"));
         Assert.NotNull(GameObject.Find("Police1"));
         Assert.Null(GameObject.Find("WheelA"));
+
+        // A saved index past its list leaves that type without a part, and the rest is restored.
+        PlayerPrefs.SetInt("Hatchback(Clone)Mod_bodiesIndex", 5);
+        PlayerPrefs.SetInt("Hatchback(Clone)Mod_hoodsIndex", 5);
+        PlayerPrefs.SetInt("Hatchback(Clone)Mod_wheelsIndex", 8);
+        Launcher.Start();
+        Assert.Null(GameObject.Find("Hood1"));
+        Assert.Empty(WheelPaint("WheelB"));
+        Assert.DoesNotContain("Exception", console.ToString());
     }
 
     [Fact]
@@ -373,10 +382,13 @@ public class JobTests : IDisposable
         Assert.Contains("Billboard:", Play("click Play", "click Next", "click BuyCoins", "show"));
         Assert.DoesNotContain("Billboard:", Play("wait 3", "show"));
         Assert.DoesNotContain("Billboard:", Play("click BuyCoins", "click CloseBillboard", "show"));
+        // A new message gets its own three seconds.
+        Assert.Contains("Billboard:", Play("click BuyCoins", "wait 2", "click BuyCoins", "wait 2", "show"));
 
         Assert.Contains("Info:", Play("click Previous", "click Select", "click FreeRoam", "show"));
         Assert.DoesNotContain("Info:", Play("wait 3", "show"));
         Assert.DoesNotContain("Info:", Play("click FreeRoam", "click CloseInfo", "show"));
+        Assert.Contains("Info:", Play("click FreeRoam", "wait 2", "click Survival", "wait 2", "show"));
     }
 
     [Fact]

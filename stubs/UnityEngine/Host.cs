@@ -26,6 +26,7 @@ namespace UnityEngine
         class Routine
         {
             public MonoBehaviour owner;
+            public string methodName;
             public IEnumerator steps;
             public int frame;
             public bool fixedStep;
@@ -176,10 +177,13 @@ namespace UnityEngine
 
         internal static void StartCoroutine(MonoBehaviour owner, string methodName)
         {
-            var routine = new Routine { owner = owner, steps = (IEnumerator)Method(owner.GetType(), methodName).Invoke(owner, null) };
+            var routine = new Routine { owner = owner, methodName = methodName, steps = (IEnumerator)Method(owner.GetType(), methodName).Invoke(owner, null) };
             routines.Add(routine);
             Step(routine);
         }
+
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName) =>
+            routines.RemoveAll(r => r.owner == owner && r.methodName == methodName);
 
         static void Step(Routine routine)
         {

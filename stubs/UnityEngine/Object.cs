@@ -181,6 +181,8 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName) => Host.StartCoroutine(this, methodName);
 
+        public void StopCoroutine(string methodName) => Host.StopCoroutine(this, methodName);
+
         public static void print(object message) => Debug.Log(message);
     }
 
