@@ -89,7 +89,7 @@ public class CustomizationParts : MonoBehaviour {
         spoilersIndex = PlayerPrefs.GetInt(transform.name + "Mod_spoilersIndex") ; 
         grillsIndex = PlayerPrefs.GetInt(transform.name + "Mod_grillsIndex") ; 
         exhaustsIndex = PlayerPrefs.GetInt(transform.name + "Mod_exhaustsIndex") ; 
-        policePartsIndex = PlayerPrefs.GetInt(transform.name + "Mod_policePartsIndex") == 1 ? true : false; 
+        policePartsIndex = PlayerPrefs.GetInt(transform.name + "Mod_policePartsIndex") == 1; 
 
         // ChangePart runs once per part of each type, not once per type. Every call also writes
         // all indices through Save.
@@ -145,7 +145,7 @@ public class CustomizationParts : MonoBehaviour {
         }
 
         // Buttons refresh only after all parts are restored, so they show the loaded selection.
-        ModificationButton[] buttons = FindObjectsOfType<ModificationButton>() as ModificationButton[] ;
+        ModificationButton[] buttons = FindObjectsOfType<ModificationButton>() ;
         foreach (ModificationButton button in buttons)
         {
             button.CheckButtons();
@@ -156,7 +156,7 @@ public class CustomizationParts : MonoBehaviour {
     void OnEnable () {
 
         // Re-syncs the buttons each time the car is enabled again.
-        ModificationButton[] buttons = FindObjectsOfType<ModificationButton>() as ModificationButton[] ;
+        ModificationButton[] buttons = FindObjectsOfType<ModificationButton>() ;
         foreach (ModificationButton button in buttons)
         {
             button.CheckButtons();
