@@ -8,12 +8,12 @@ using Xunit;
 
 // Each test starts the game as the example does, with empty PlayerPrefs that no file keeps, and plays
 // it through the typed commands; Launcher.Start again is the game's next start.
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
     readonly StringWriter console = new StringWriter();
     readonly TextWriter standardOutput = Console.Out;
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(console);
         Host.ForgetPrefs();
